@@ -1,0 +1,16 @@
+namespace ChartboostSDK {
+public enum CBImpressionError {
+	Internal,
+	InternetUnavailable,
+	TooManyConnections,
+	WrongOrientation,
+	FirstSessionInterstitialsDisabled,
+	NetworkFailure,
+	NoAdFound,
+	ImpressionAlreadyVisible = 8,
+	NoHostActivity,
+	UserCancellation,
+  
+};
+
+}

@@ -1,0 +1,21 @@
+using UnityEngine;  
+
+public class driveAround : MonoBehaviour {
+
+	Quaternion target;
+	
+	void Start () {
+		target = transform.rotation;
+	}
+	
+	void FixedUpdate () { 
+		rigidbody.velocity = transform.forward * -10f; 
+		transform.rotation = Quaternion.Slerp(transform.rotation, target, 0.1f);
+	}
+	
+	void OnTriggerEnter (Collider c) {
+		if (c.tag == "WP") {
+			target = c.transform.rotation;
+		}
+	}
+}
