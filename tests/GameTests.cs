@@ -75,6 +75,11 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void StoppingOnAWaypointLoadsNothing() {
+		Assert.DoesNotContain("sound", Play(1, "speed 0", "stay WP", "stay W2"));
+	}
+
+	[Fact]
 	public void CrashingIntoTheWallFastFailsAndReloadsTheLevel() {
 		Assert.Contains("sound: Hard at volume 1\nlevel 2\nInfo:  ", Play(2, "hit Fail 2"));
 		Assert.Contains("Info: Fail! (1, 0, 0)", Then("hit Fail 2.5"));

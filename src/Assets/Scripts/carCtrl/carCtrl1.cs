@@ -73,7 +73,7 @@ public class carCtrl : MonoBehaviour {
 		}
 		if (other.tag != "Finish") { // make sure it's not finish
 			if (other.tag != "Line") { //make sure it's not line
-				if (other.tag != "WP") { // make sure it's not waypoints
+				if (other.tag != "WP" && other.tag != "W2") { // make sure it's not waypoints
 
 		if (rigidbody.velocity.magnitude < .2f) {
 			Info.color = Color.green;
