@@ -143,7 +143,7 @@ public class carCtrl : MonoBehaviour {
 				Application.LoadLevel(0);
 		}
 	}
-	void CF (int f) {
+	void CheckFinger (int f) {
 		if (Input.GetTouch (f).position.y < Screen.height * .4) {
 				if (Input.GetTouch (f).position.x < Screen.width * .14f) {
 						h = -1;
@@ -209,11 +209,11 @@ public class carCtrl : MonoBehaviour {
 			Application.LoadLevel(0);
 		}
 		if (Input.touchCount > 0) {	if (!Failed) { if (!Passed) {
-				CF (0);
+				CheckFinger (0);
 					if (Input.touchCount > 1) {
-						CF (1);
+						CheckFinger (1);
 						if (Input.touchCount > 2) {
-							CF (2);
+							CheckFinger (2);
 					}
 				}
 			}	}
